@@ -1,0 +1,22 @@
+using System;
+[System.Serializable]
+public class PowerShieldCtrl : UnityEngine.MonoBehaviour
+{
+	public UnityEngine.AudioClip powerSFX;
+
+	public virtual void TriggerPower()
+	{
+		UnityEngine.GameObject player = UnityEngine.GameObject.FindGameObjectWithTag("Player");
+		float stamina = ((BartyCtrl)player.GetComponent(typeof(BartyCtrl))).stamina;
+		if (!(stamina <= 0))
+		{
+			player.SendMessage("StartShield");
+			UnityEngine.AudioSource.PlayClipAtPoint(powerSFX, player.transform.position);
+			PathologicalGames.PoolManager.Pools["Enemies"].Despawn(transform.root);
+		}
+	}
+
+	public virtual void Main()
+	{
+	}
+}

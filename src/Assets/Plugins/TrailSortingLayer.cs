@@ -1,0 +1,17 @@
+using System;
+using UnityEngine;
+
+[Serializable]
+public class TrailSortingLayer : MonoBehaviour
+{
+	public TrailSortingLayer() { }
+
+	public virtual void Start()
+	{
+		var tr = (TrailRenderer)GetComponent(typeof(TrailRenderer));
+		tr.sortingLayerName = "foreground";
+		tr.sortingOrder = 32;
+	}
+
+	public virtual void Main() { }
+}

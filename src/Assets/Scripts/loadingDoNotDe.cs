@@ -1,0 +1,10 @@
+using UnityEngine;
+
+public class loadingDoNotDe : MonoBehaviour {
+
+	
+	void Awake () {
+		
+		DontDestroyOnLoad(transform.gameObject);
+	}
+}
