@@ -17,6 +17,7 @@ public class BartyCtrl : MonoBehaviour
 	public GameObject staminaDelayBar;
 	public GameObject bloodFx;
 	public GameObject pirate;
+	public GameObject pig;
 	public GameObject googlePlayCtrl;
 	public int sacrifice = 0;
 	[System.NonSerialized]public static int canBounce; 
@@ -167,6 +168,10 @@ public class BartyCtrl : MonoBehaviour
 		pirate.SendMessage("Attack");
 		pirate.SendMessage("PlayFiller");
 		googlePlayCtrl.SendMessage("SendGameOverEvent", enemyName);
+	}
+	
+	public void minusHp(){
+		hp--;
 	}
 	
 	public void GetHealthLvl(){

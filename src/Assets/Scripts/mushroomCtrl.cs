@@ -33,7 +33,7 @@ public class mushroomCtrl : MonoBehaviour {
 		anim = transform.GetComponentInChildren(typeof(Animator)) as Animator;
 	}
 	
-	IEnumerator StretchNow(){
+	public IEnumerator StretchNow(){
 		if (!canStretch){
 			canStretch = true;
 			anim.SetBool("squash", true);
