@@ -1,4 +1,5 @@
 using UnityEngine;
+using System.Collections;
 
 [System.Serializable]
 public class GameCtrl : MonoBehaviour {
@@ -27,6 +28,11 @@ public class GameCtrl : MonoBehaviour {
 	public float damage = 30;
 	
 	public int combo;
+	
+	public int bananaEatenCount;
+	public int bananaHitPirateCount;
+	public int poisonBananaHitPirateCount;
+	public int wastedBananaCount;
 		
 	public bool rewardVideoCached = false;// if reward video is cache
 	public bool hasGetReward = false;
@@ -66,6 +72,21 @@ public class GameCtrl : MonoBehaviour {
 			AudioListener.volume = 0;
 		else
 			AudioListener.volume = 1;	
+		
+		StartCoroutine(ReadyGo());
+	}
+	
+	public virtual IEnumerator ReadyGo(){
+		ready.SetActive(true);
+		yield return new WaitForSeconds(1);
+		ready.SetActive(false);
+		go.SetActive(true);
+		yield return new WaitForSeconds(0.5f);
+		go.SetActive(false);
+		
+		pauseSpeed = 1;
+		player.transform.root.SendMessage("startMove");
+		GameObject.FindGameObjectWithTag("tutorial").SendMessage("BartyTutorial");
 	}
 	
 
@@ -178,5 +199,41 @@ public class GameCtrl : MonoBehaviour {
 		uiRoot.GetComponent<AudioSource>().mute = false;
 		uiRoot.transform.FindChild("ShopContainer").FindChild("Shop Panel").GetComponent<AudioSource>().mute = false;
 		uiRoot.transform.FindChild("PauseContainer").FindChild("Pause Panel").GetComponent<AudioSource>().mute = false;
+	}
+	
+	public virtual void RevivePanel(){
+		uiRoot.transform.FindChild("ReviveContainer").gameObject.SetActive(true);
+	}
+	
+	public virtual void ReviveBack(){
+		uiRoot.transform.FindChild("ReviveContainer").gameObject.SetActive(false);
+	}
+	
+	public virtual IEnumerator Shop(){
+		GameObject shop = uiRoot.transform.FindChild("ShopContainer").gameObject;
+		shop.SetActive(true);
+		yield return null;//let the shop start first
+		shop.GetComponentInChildren<ArrowNext>().SendMessage("GoToShopDevilsFruit");
+	}
+	
+	public virtual void GameOver(){
+		PlayerPrefs.SetInt("CurrentGold", PlayerPrefs.GetInt("CurrentGold") + goldCount);
+		Application.LoadLevel(1);
+	}
+	
+	public virtual void AddBananaEatenCount(){
+		bananaEatenCount += 1;
+	}
+	
+	public virtual void AddBananaHitPirateCount(){
+		bananaHitPirateCount += 1;
+	}
+	
+	public virtual void AddPoisonBananaHitPirateCount(){
+		poisonBananaHitPirateCount += 1;
+	}
+	
+	public virtual void AddWastedBananaCount(){
+		wastedBananaCount += 1;
 	}
 }
