@@ -170,7 +170,7 @@ namespace UnityEngine
 				float before = own ? own.Min.y : 0;
 				body.transform.position += body.velocity * dt;
 				if (!own || body.velocity.y > 0) continue;
-				foreach (Collider ground in live.Where(c => !c.isTrigger && c.transform.root != own.transform.root && !c.GetComponentInParent(typeof(Rigidbody))))
+				foreach (Collider ground in live.Where(c => !c.isTrigger && !c.GetComponentInParent(typeof(Rigidbody))))
 				{
 					float top = ground.Max.y;
 					if (before >= top - 0.05f && own.Min.y < top && Overlap(own, ground))
