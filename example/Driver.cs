@@ -122,6 +122,7 @@ public class Driver
 	// ---- buttons ----
 	public string Press(string name)
 	{
+		Engine.Frame();   // a click comes in a frame, after the scene's scripts have started
 		GameObject button = Named(name).FirstOrDefault();
 		if (!button) return "no active button named " + name;
 		Collider col = button.GetComponent<Collider>();

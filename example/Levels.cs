@@ -198,7 +198,7 @@ public static class Levels
 
 		Box(Tagged(Make("Floor", null, 0, -0.5f), "floor", Ground), 90, 1, false, depth: 4);
 		Box(Tagged(Make("Limit", null, 13, 5), "limit"), 0.5f, 30, depth: 30);
-		Box(Tagged(Make("FinalLimit", null, -60, 5), "finalLimit"), 0.5f, 30, depth: 30);
+		Box(Tagged(Make("FinalLimit", null, -250, 5), "finalLimit"), 0.5f, 30, depth: 30);
 
 		// Barty: the root moves in, the body rests on the floor, the pig is the player.
 		GameObject barty = Make("Barty", null, -6, 0);

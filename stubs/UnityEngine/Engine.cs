@@ -156,6 +156,9 @@ namespace UnityEngine
 						if (mb.awoken && mb.enabled) Call(mb, "OnDisable", null);
 					}
 				}
+			if (!nowActive)
+				foreach (GameObject g in Hierarchy(go))
+					foreach (Animator a in g.components.OfType<Animator>()) a.Rebind();
 		}
 		static IEnumerable<GameObject> Hierarchy(GameObject go)
 		{

@@ -213,10 +213,10 @@ namespace UnityEngine
 		public Coroutine StartCoroutine_Auto(IEnumerator routine) { return StartCoroutine(routine); }
 		public Coroutine StartCoroutine(string methodName) { return Engine.Call(this, methodName, null) as Coroutine; }
 		public void StopAllCoroutines() { Engine.coroutines.RemoveAll(c => c.owner == this); }
-		public void Invoke(string methodName, float time) { Engine.invokes.Add(new Engine.Invocation(this, methodName, Time.time + time, -1)); }
+		public void Invoke(string methodName, float time) { Engine.invokes.Add(new Engine.Invocation(this, methodName, Time.timeD + time, -1)); }
 		public void InvokeRepeating(string methodName, float time, float repeatRate)
 		{
-			Engine.invokes.Add(new Engine.Invocation(this, methodName, Time.time + time, repeatRate));
+			Engine.invokes.Add(new Engine.Invocation(this, methodName, Time.timeD + time, repeatRate));
 		}
 		public void CancelInvoke() { Engine.invokes.RemoveAll(i => i.owner == this); }
 		public void CancelInvoke(string methodName) { Engine.invokes.RemoveAll(i => i.owner == this && i.method == methodName); }

@@ -126,6 +126,7 @@ namespace UnityEngine
 		// Host: as an animation event in the clip that a parameter starts, `message` is sent `delay` seconds after it is set true.
 		public void AddEvent(string parameter, float delay, string message) { events.Add((parameter, delay, message)); }
 
+		internal void Rebind() { parameters.Clear(); }   // a deactivated Animator starts afresh, as Unity 4 does
 		public bool GetBool(string name) { return parameters.TryGetValue(name, out object v) && v is bool b && b; }
 		public void SetBool(string name, bool value)
 		{
