@@ -274,7 +274,11 @@ public class SpawnManagerCtrl : MonoBehaviour
 					randomEnemyCount++;
 				}
 				else
+				{
+					modNum = 16;
+					SpawnTut(Vector3.zero);
 					randomEnemyCount = 0;
+				}
 			}
 
 		}
