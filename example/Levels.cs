@@ -573,7 +573,7 @@ public static class Levels
 		float z = island ? 10 : 0;   // the island stands in the background
 		GameObject root = Make(name);
 		root.AddComponent<Barty2DEnvMove_Ctrl>().outOfScreenX = -10000;   // despawned by its trigger, not by distance
-		GameObject ground = Tagged(Make(water ? "Water" : "Ground", root, SpawnX + length / 2, water ? -0.45f : -0.5f, z), water ? "water" : "floor", Ground);
+		GameObject ground = Tagged(Make(water ? "Water" : "Ground", root, SpawnX + length / 2, water ? -0.45f : -0.5f, z), water ? "water" : "ground", Ground);
 		Box(ground, length, 1, water, depth: 4);
 		if (connector)
 		{
