@@ -31,13 +31,13 @@ public class Play : Driver
 		return this;
 	}
 
-	// From the menu into the run, past ready/go; with the tutorials off unless asked for.
+	// From the menu into the run, past ready/go (or to Barty's intro); with the tutorials off unless asked for.
 	public Play Run(bool tutorial = false)
 	{
 		Menu();
 		if (!tutorial) Press("Tutorial");
 		Press("Play");
-		Assert.True(Until(() => Application.loadedLevel == 4 && Game.pauseSpeed > 0, 5));
+		Assert.True(Until(() => Application.loadedLevel == 4 && (Game.pauseSpeed > 0 || Tutor.isTuting), 5));
 		return this;
 	}
 

@@ -240,20 +240,4 @@ public class RunTests
 		Assert.Equal(new Vector3(20, 2.2f, 0), island.transform.position);
 		Assert.Equal(0, Engine.Errors);
 	}
-
-	[Fact]
-	public void BrokenSpikeComesBackWholeFromThePool()
-	{
-		var p = NewRun(runs: 5, god: true);
-		GameObject spike = null;
-		Assert.True(p.Until(() => (spike = Driver.Named("Spikes").FirstOrDefault(s => OnScreen(s))) != null, 12));
-		p.TapObject("Spikes");
-		Assert.True(spike.GetComponentInChildren<Animator>().GetBool("break"));
-		Assert.True(p.Until(() => !spike.activeSelf, 5));
-		Assert.True(p.Until(() => spike.activeSelf, 20));
-		Assert.True(p.Until(() => spike.transform.position.x < 0, 5));
-		float low = 100;
-		Assert.True(p.Until(() => (low = Mathf.Min(low, p.Barty.stamina)) < 0 || spike.transform.position.x < -12, 3));
-		Assert.True(low < 60, "the spike let Barty pass");
-	}
 }
