@@ -309,4 +309,15 @@ public class CreatureTests
 		Assert.Equal(100, p.Barty.stamina);
 		Assert.Equal(0, Engine.Errors);
 	}
+
+	[Fact]
+	public void RockTakesAHitPoint()
+	{
+		var p = new Play().Run();
+		for (int i = 0; i < 5; i++) p.Press("GodMode");
+		GameObject rock = p.Get("Rock");
+		Assert.True(p.Until(() => p.Barty.hp == 1, 40));
+		Assert.False(rock);
+		Assert.Equal(0, Engine.Errors);
+	}
 }
