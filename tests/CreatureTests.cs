@@ -180,10 +180,9 @@ public class CreatureTests
 		var p = new Play(seed);
 		PlayerPrefs.SetInt("easyModeCount", runs);
 		PlayerPrefs.SetInt("lunchBoxLvl", 6);
-		PlayerPrefs.SetInt("detectedPoisonMonkey", 1);
-		PlayerPrefs.SetInt("detectedBigMushroom", 1);
-		if (!tutorialOn) PlayerPrefs.SetInt("detectedAwakeCroc", 1);
-		return p.Run();
+		p.Run();
+		if (tutorialOn) p.Tutor.detectedAwakeCroc = 0;
+		return p;
 	}
 
 	[Fact]

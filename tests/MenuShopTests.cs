@@ -75,8 +75,8 @@ public class MenuShopTests
 		Assert.Equal("Tutorial On", Text("TutorialLabel"));
 		p.Press("Tutorial");
 		Assert.Equal("Tutorial Off", Text("TutorialLabel"));
-		Assert.Equal(1, PlayerPrefs.GetInt("detectedFruits"));
-		Assert.Equal(1, PlayerPrefs.GetInt("detectedShield"));
+		foreach (string met in new[] { "detectedFruits", "detectedShield", "detectedAwakeCroc", "detectedPoisonMonkey", "detectedBigMushroom" })
+			Assert.Equal(1, PlayerPrefs.GetInt(met));
 		p.Press("Sound");
 		Assert.Equal(0, AudioListener.volume);
 		Assert.Equal(0, PlayerPrefs.GetInt("Sound"));

@@ -10,7 +10,6 @@ public class RunTests
 	{
 		var p = new Play(seed);
 		PlayerPrefs.SetInt("easyModeCount", runs);
-		foreach (string met in new[] { "detectedPoisonMonkey", "detectedAwakeCroc", "detectedBigMushroom" }) PlayerPrefs.SetInt(met, 1);
 		foreach (var (key, value) in prefs) PlayerPrefs.SetInt(key, value);
 		p.Run();
 		if (god) for (int i = 0; i < 5; i++) p.Press("GodMode");

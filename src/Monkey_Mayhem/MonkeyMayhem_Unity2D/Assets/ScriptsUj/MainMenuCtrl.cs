@@ -53,6 +53,9 @@ public class MainMenuCtrl : MonoBehaviour {
 		PlayerPrefs.SetInt("detectedSpike", tutToggle);
 		PlayerPrefs.SetInt("detectedElephant", tutToggle);
 		PlayerPrefs.SetInt("detectedShield", tutToggle);
+		PlayerPrefs.SetInt("detectedAwakeCroc", tutToggle);
+		PlayerPrefs.SetInt("detectedPoisonMonkey", tutToggle);
+		PlayerPrefs.SetInt("detectedBigMushroom", tutToggle);
 	}
 	
 }
