@@ -13,6 +13,10 @@ public static class Program
 	public static int Main(string[] args)
 	{
 		Levels.Register();
+		int at = Array.IndexOf(args, "--prefs");
+		string prefsFile = at >= 0 ? args[at + 1] : null;
+		if (at >= 0) args = args.Where((a, i) => i != at && i != at + 1).ToArray();
+		if (File.Exists(prefsFile)) PlayerPrefs.Load(prefsFile);
 		UnityEngine.Random.seed = 1;   // the same input gives the same run
 		Application.LoadLevel(0);
 		Engine.Frame();
@@ -30,6 +34,7 @@ public static class Program
 				if (reply != null) Console.WriteLine(reply);
 			}
 		}
+		if (prefsFile != null) PlayerPrefs.Save(prefsFile);
 		return 0;
 	}
 

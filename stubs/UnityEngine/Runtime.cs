@@ -68,6 +68,16 @@ namespace UnityEngine
 		public static void SetString(string key, string value) { prefs[key] = value; }
 		public static bool HasKey(string key) { return prefs.ContainsKey(key); }
 		public static void DeleteAll() { prefs.Clear(); }
+		// As on a device, the prefs outlive the program: the host reads and writes them as "key=value" lines.
+		public static void Load(string path)
+		{
+			foreach (string line in System.IO.File.ReadAllLines(path))
+			{
+				int eq = line.IndexOf('=');
+				if (eq > 0) prefs[line.Remove(eq)] = int.TryParse(line.Substring(eq + 1), out int i) ? i : line.Substring(eq + 1);
+			}
+		}
+		public static void Save(string path) { System.IO.File.WriteAllLines(path, prefs.Select(p => p.Key + "=" + p.Value)); }
 	}
 
 	public static class Random
