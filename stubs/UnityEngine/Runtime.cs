@@ -74,7 +74,8 @@ namespace UnityEngine
 			foreach (string line in System.IO.File.ReadAllLines(path))
 			{
 				int eq = line.IndexOf('=');
-				if (eq > 0) prefs[line.Remove(eq)] = int.TryParse(line.Substring(eq + 1), out int i) ? i : line.Substring(eq + 1);
+				string value = line.Substring(eq + 1);
+				if (eq > 0) prefs[line.Remove(eq)] = int.TryParse(value, out int i) ? i : value;
 			}
 		}
 		public static void Save(string path) { System.IO.File.WriteAllLines(path, prefs.Select(p => p.Key + "=" + p.Value)); }
