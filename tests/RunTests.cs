@@ -139,12 +139,16 @@ public class RunTests
 	public void TouchesTakeCoinsAndBeatTheAxe()
 	{
 		var p = NewRun();
+		GameObject monkey = null;
+		Assert.True(p.Until(() => (monkey = Driver.Named("Monkey").FirstOrDefault(m => m.layer != 0 && OnScreen(m, 5))) != null, 10));
+		p.TapObject("Monkey", true);
 		Assert.True(p.Until(() => Driver.Named("Coin").Any(c => OnScreen(c, 5)), 10));
 		p.TapObject("Coin", true);
 		Assert.Equal(1, p.Game.goldCount);
 		Assert.True(p.Until(() => Driver.Named("PirateAxe").Any(a => OnScreen(a, 6)), 5));
 		float points = p.Game.points;
 		p.SwipeObject("PirateAxe", "left", true);
+		Assert.True(monkey.transform.Find("monkey/FruitSwipeDetectBig").gameObject.activeSelf, "a lifted finger threw the fruit later");
 		Assert.InRange(p.Game.points - points, 40, 43);
 		float stamina = p.Barty.stamina;
 		Assert.True(p.Until(() => p.Get("PirateAxe").transform.position.x < -10, 3));

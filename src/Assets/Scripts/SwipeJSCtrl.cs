@@ -265,6 +265,7 @@ using UnityEngine;
 				}
 				
 				//RESET!!!
+				hitMonkey = false;
 				hitElephant = false;
 				hitPirateAxe = false;
 				hitMushroom = false;
