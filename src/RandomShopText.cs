@@ -6,7 +6,7 @@ public class RandomShopText : UnityEngine.MonoBehaviour
 
 	public virtual void Start()
 	{
-		((UILabel)GetComponent(typeof(UILabel))).text = randomText[UnityEngine.Random.Range(0, UnityScript.Lang.Extensions.get_length(randomText))];
+		((UILabel)GetComponent(typeof(UILabel))).text = randomText[UnityEngine.Random.Range(0, randomText.Length)];
 	}
 
 	public virtual void Main()

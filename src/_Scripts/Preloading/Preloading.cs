@@ -12,12 +12,12 @@ public class Preloading : UnityEngine.MonoBehaviour
 
 	public virtual System.Collections.IEnumerator Start()
 	{
-		for (int i = 0; i < UnityScript.Lang.Extensions.get_length(preloadObj); i++)
+		for (int i = 0; i < preloadObj.Length; i++)
 		{
 			UnityEngine.GameObject currentPreloadObj = ((UnityEngine.GameObject)UnityEngine.Object.Instantiate(preloadObj[i], transform.position, UnityEngine.Quaternion.identity));
 			yield return null;
 			UnityEngine.Object.Destroy(currentPreloadObj);
-			if (i == UnityScript.Lang.Extensions.get_length(preloadObj) - 1)
+			if (i == preloadObj.Length - 1)
 			{
 				yield return null;
 				System.GC.Collect();

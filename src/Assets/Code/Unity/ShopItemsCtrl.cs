@@ -1,5 +1,4 @@
 using UnityEngine;
-using Boo.Lang.Runtime;
 [System.Serializable]
 public class ShopItemsCtrl : MonoBehaviour
 {
@@ -53,9 +52,9 @@ public class ShopItemsCtrl : MonoBehaviour
 				break;
 			}
 
-			titleLabel.text = RuntimeServices.op_Addition(RuntimeServices.op_Addition(title, " LEVEL "), level);
-			descriptionLabel.text = RuntimeServices.op_Addition(RuntimeServices.op_Addition(RuntimeServices.op_Addition(description, " "), upgradePercent), "!");
-			costLabel.text = RuntimeServices.op_Addition(cost, " gold");
+			titleLabel.text = title + " LEVEL " + level;
+			descriptionLabel.text = description + " " + upgradePercent + "!";
+			costLabel.text = cost + " gold";
 			break;
 		case "powerDuration":
 			upgradePercent = level;
@@ -81,9 +80,9 @@ public class ShopItemsCtrl : MonoBehaviour
 				break;
 			}
 
-			titleLabel.text = RuntimeServices.op_Addition(RuntimeServices.op_Addition(title, " LEVEL "), level);
-			descriptionLabel.text = RuntimeServices.op_Addition(RuntimeServices.op_Addition(RuntimeServices.op_Addition(description, " "), upgradePercent), " sec");
-			costLabel.text = RuntimeServices.op_Addition(cost, " gold");
+			titleLabel.text = title + " LEVEL " + level;
+			descriptionLabel.text = description + " " + upgradePercent + " sec";
+			costLabel.text = cost + " gold";
 			break;
 		case "powerRate":
 			upgradePercent = (int)(5 * level * multiplier);
@@ -109,9 +108,9 @@ public class ShopItemsCtrl : MonoBehaviour
 				break;
 			}
 
-			titleLabel.text = RuntimeServices.op_Addition(RuntimeServices.op_Addition(title, " LEVEL "), level);
-			descriptionLabel.text = RuntimeServices.op_Addition(RuntimeServices.op_Addition(RuntimeServices.op_Addition(description, " "), upgradePercent), "%");
-			costLabel.text = RuntimeServices.op_Addition(cost, " gold");
+			titleLabel.text = title + " LEVEL " + level;
+			descriptionLabel.text = description + " " + upgradePercent + "%";
+			costLabel.text = cost + " gold";
 			break;
 		case "lunchBox":
 			switch (level)
@@ -136,14 +135,14 @@ public class ShopItemsCtrl : MonoBehaviour
 				break;
 			}
 
-			titleLabel.text = RuntimeServices.op_Addition(RuntimeServices.op_Addition(title, " LEVEL "), level);
+			titleLabel.text = title + " LEVEL " + level;
 			descriptionLabel.text = description;
-			costLabel.text = RuntimeServices.op_Addition(cost, " gold");
+			costLabel.text = cost + " gold";
 			break;
 		default:
 			titleLabel.text = title;
 			descriptionLabel.text = description;
-			costLabel.text = RuntimeServices.op_Addition(cost, " gold");
+			costLabel.text = cost + " gold";
 			break;
 		}
 

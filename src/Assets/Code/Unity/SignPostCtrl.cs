@@ -1,5 +1,4 @@
 using UnityEngine;
-using Boo.Lang.Runtime;
 [System.Serializable]
 public class SignPostCtrl : MonoBehaviour
 {
@@ -22,7 +21,7 @@ public class SignPostCtrl : MonoBehaviour
 		if (other.gameObject.tag == "limit")
 		{
 			this.GameCtrl = (GameCtrl) GameCtrller.GetComponent("GameCtrl");
-			((TextMesh) this.GetComponentInChildren(typeof(TextMesh))).text = RuntimeServices.op_Addition(Mathf.RoundToInt(this.GameCtrl.dist + 27 * this.GameCtrl.diffFactor * this.GameCtrl.pauseSpeed), "m");
+			((TextMesh) this.GetComponentInChildren(typeof(TextMesh))).text = Mathf.RoundToInt(this.GameCtrl.dist + 27 * this.GameCtrl.diffFactor * this.GameCtrl.pauseSpeed) + "m";
 		}
 
 	}

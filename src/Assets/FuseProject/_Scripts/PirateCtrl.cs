@@ -62,25 +62,25 @@ public class PirateCtrl : UnityEngine.MonoBehaviour
 	public virtual void PlayRawr()
 	{
 		if (!audio.isPlaying)
-			UnityEngine.AudioSource.PlayClipAtPoint(rawrSFX[UnityEngine.Random.Range(0, UnityScript.Lang.Extensions.get_length(rawrSFX))], transform.position);
+			UnityEngine.AudioSource.PlayClipAtPoint(rawrSFX[UnityEngine.Random.Range(0, rawrSFX.Length)], transform.position);
 	}
 
 	public virtual void PlayFiller()
 	{
 		if (!audio.isPlaying)
-			UnityEngine.AudioSource.PlayClipAtPoint(fillerSFX[UnityEngine.Random.Range(0, UnityScript.Lang.Extensions.get_length(fillerSFX))], transform.position);
+			UnityEngine.AudioSource.PlayClipAtPoint(fillerSFX[UnityEngine.Random.Range(0, fillerSFX.Length)], transform.position);
 	}
 
 	public virtual void PlayAngrySFX()
 	{
 		if (!audio.isPlaying)
-			UnityEngine.AudioSource.PlayClipAtPoint(angrySFX[UnityEngine.Random.Range(0, UnityScript.Lang.Extensions.get_length(angrySFX))], transform.position);
+			UnityEngine.AudioSource.PlayClipAtPoint(angrySFX[UnityEngine.Random.Range(0, angrySFX.Length)], transform.position);
 	}
 
 	public virtual void PlayGameOverSFX()
 	{
 		if (!audio.isPlaying)
-			UnityEngine.AudioSource.PlayClipAtPoint(gameOverSFX[UnityEngine.Random.Range(0, UnityScript.Lang.Extensions.get_length(gameOverSFX))], transform.position);
+			UnityEngine.AudioSource.PlayClipAtPoint(gameOverSFX[UnityEngine.Random.Range(0, gameOverSFX.Length)], transform.position);
 	}
 
 	public virtual void Main()

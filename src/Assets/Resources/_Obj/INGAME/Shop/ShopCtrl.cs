@@ -28,7 +28,7 @@ public class ShopCtrl : UnityEngine.MonoBehaviour
 	public virtual void FixedUpdate()
 	{
 		currentGold = UnityEngine.PlayerPrefs.GetInt("CurrentGold");
-		((UILabel)currentGoldLabel.GetComponent(typeof(UILabel))).text = Boo.Lang.Runtime.RuntimeServices.op_Addition(currentGold, " gold");
+		((UILabel)currentGoldLabel.GetComponent(typeof(UILabel))).text = currentGold + " gold";
 	}
 
 	public virtual void Main()
