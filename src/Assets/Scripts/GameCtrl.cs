@@ -45,7 +45,7 @@ public class GameCtrl : MonoBehaviour {
 	
 	private string gPackPrice;
 	private string gBagPrice;
-	private string gChsetPrice;
+	private string gChestPrice;
 	private string gMountPrice;
 	private string dFruitPrice;
 	private string noAdsPrice;
@@ -109,13 +109,13 @@ public class GameCtrl : MonoBehaviour {
 	}
 	
 	public virtual void SetItemsPrice(string[] prices){
-		string prefrex = prices[4];
-		setPrice.FindChild("GoldPackContainer").GetComponent<ShopItemsCtrl>().shopCost = prefrex + prices[0];
-		setPrice.FindChild("GoldBagContainer").GetComponent<ShopItemsCtrl>().shopCost = prefrex + prices[1];
-		setPrice.FindChild("GoldChestContainer").GetComponent<ShopItemsCtrl>().shopCost = prefrex + prices[2];
-		setPrice.FindChild("GoldMountainContainer").GetComponent<ShopItemsCtrl>().shopCost = prefrex + prices[3];
-		setPrice.FindChild("NoAdsContainer").GetComponent<ShopItemsCtrl>().shopCost = prefrex + prices[5];
-		setPrice.FindChild("CoinDblContainer").GetComponent<ShopItemsCtrl>().shopCost = prefrex + prices[6];
+		string prefix = prices[4];
+		setPrice.FindChild("GoldPackContainer").GetComponent<ShopItemsCtrl>().shopCost = prefix + prices[0];
+		setPrice.FindChild("GoldBagContainer").GetComponent<ShopItemsCtrl>().shopCost = prefix + prices[1];
+		setPrice.FindChild("GoldChestContainer").GetComponent<ShopItemsCtrl>().shopCost = prefix + prices[2];
+		setPrice.FindChild("GoldMountainContainer").GetComponent<ShopItemsCtrl>().shopCost = prefix + prices[3];
+		setPrice.FindChild("NoAdsContainer").GetComponent<ShopItemsCtrl>().shopCost = prefix + prices[5];
+		setPrice.FindChild("CoinDblContainer").GetComponent<ShopItemsCtrl>().shopCost = prefix + prices[6];
 	}
 
 	public virtual void RewardVideoCached(){//if reward video is cached

@@ -15,9 +15,8 @@ public class LoadCtrl : MonoBehaviour {
 	private AsyncOperation mainMenu;
 	
 	public virtual void Awake () {
-		int rantemplateNum;
-		rantemplateNum = Random.Range(0, backgroundImg.Length);
-		backgroundImg[rantemplateNum].SetActive(true);
+		int randomBackgroundNum = Random.Range(0, backgroundImg.Length);
+		backgroundImg[randomBackgroundNum].SetActive(true);
 		
 		GameObject adRoot = GameObject.FindGameObjectWithTag("AdmobCtrl");
 		if (!adRoot)

@@ -5,10 +5,10 @@ using UnityEngine;
 	public int layerOrder = 30;
 	
 	public void Start () {
-		MeshRenderer skinnedMesh = (MeshRenderer)GetComponent(typeof(MeshRenderer));
-		SkinnedMeshRenderer regularMesh = (SkinnedMeshRenderer)GetComponent(typeof(SkinnedMeshRenderer));
+		MeshRenderer regularMesh = (MeshRenderer)GetComponent(typeof(MeshRenderer));
+		SkinnedMeshRenderer skinnedMesh = (SkinnedMeshRenderer)GetComponent(typeof(SkinnedMeshRenderer));
 			
-		if (regularMesh) regularMesh.sortingOrder = layerOrder;
-		else if (skinnedMesh) skinnedMesh.sortingOrder = layerOrder;
+		if (skinnedMesh) skinnedMesh.sortingOrder = layerOrder;
+		else if (regularMesh) regularMesh.sortingOrder = layerOrder;
 	}
 }

@@ -31,13 +31,13 @@ public class SpawnManagerCtrl : MonoBehaviour
 		player = GameObject.FindGameObjectWithTag("Player");
 		easyModeCount = PlayerPrefs.GetInt("easyModeCount");
 		PlayerPrefs.SetInt("easyModeCount", easyModeCount + 1);
-		float randomizePointNine = Random.Range(0f, 1f);
-		if (easyModeCount <= 8 || randomizePointNine > 0.8f)
+		float randomChance = Random.Range(0f, 1f);
+		if (easyModeCount <= 8 || randomChance > 0.8f)
 		{
 			modNum = 0;
 			PoolManager.Pools["Mod"].Spawn(modules[(int)modNum].transform, new Vector3(10, 0, 0), Quaternion.identity);
 		}
-		else if (easyModeCount > 8 || randomizePointNine < 0.8f)
+		else if (easyModeCount > 8 || randomChance < 0.8f)
 		{
 			modNum = Random.Range(19f, 23f);
 			SpawnTut(new Vector3(10, 0, 0));
@@ -331,13 +331,13 @@ public class SpawnManagerCtrl : MonoBehaviour
 	public virtual void StopLoop()
 	{
 		GameObject[] fgdElements = GameObject.FindGameObjectsWithTag("foregroundElements");
-		GameObject ua;
+		GameObject fgdElement;
 		for (int i = 0; i < fgdElements.Length; i++)
 		{
-			ua = fgdElements[i];
-			Barty2DEnvMove_Ctrl CurrentGK = (Barty2DEnvMove_Ctrl) ua.GetComponent(typeof(Barty2DEnvMove_Ctrl));
-			if (CurrentGK)
-				CurrentGK.doLoop = false;
+			fgdElement = fgdElements[i];
+			Barty2DEnvMove_Ctrl moveScript = (Barty2DEnvMove_Ctrl) fgdElement.GetComponent(typeof(Barty2DEnvMove_Ctrl));
+			if (moveScript)
+				moveScript.doLoop = false;
 		}
 
 	}

@@ -120,9 +120,9 @@ public class CrocTriggerCtrl : MonoBehaviour
 		{
 			tapCount++;
 			
-			var textMesh = (TweenScale) spawnedText.GetComponent(typeof(TweenScale));
-			textMesh.ResetToBeginning();
-			textMesh.PlayForward();
+			var tweenScale = (TweenScale) spawnedText.GetComponent(typeof(TweenScale));
+			tweenScale.ResetToBeginning();
+			tweenScale.PlayForward();
 			
 			yield return null;
 			AudioSource.PlayClipAtPoint(bashSFX, transform.position);
