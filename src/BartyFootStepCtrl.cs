@@ -26,7 +26,7 @@ public class BartyFootStepCtrl : MonoBehaviour
 	
 	public void PlayFootStepSFX()
 	{
-		AudioClip sfx = footstepSFX[(int)UnityEngine.Random.Range(0, footstepSFX.Length)];
+		AudioClip sfx = footstepSFX[UnityEngine.Random.Range(0, footstepSFX.Length)];
 		audio.PlayOneShot(sfx, 1);
 	}
 }

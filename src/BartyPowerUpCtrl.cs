@@ -81,7 +81,6 @@ public class BartyPowerUpCtrl : MonoBehaviour
 		
 		isCoinMagnetOn = true;
 		GameObject coinMagnetImg = powerUpGrp.FindChild("CoinMagnet").gameObject;
-		bool hasBlinked = false;
 		coinMagnetImg.SetActive(true);
 		
 		yield return new WaitForSeconds(coinMagnetDur);

@@ -33,17 +33,15 @@ public class ShadowCtrl : UnityEngine.MonoBehaviour
 			shadow.transform.rotation = UnityEngine.Quaternion.FromToRotation(UnityEngine.Vector3.up, hit.normal);
 			if (hit.collider.tag == "water")
 			{
-				int alpha = 0;
 				UnityEngine.Color color = spriteRender.color;
-				color.a = alpha;
+				color.a = 0;
 				spriteRender.color = color;
 			}
 			else
 			{
-				int alpha2 = 1;
-				UnityEngine.Color color2 = spriteRender.color;
-				color2.a = alpha2;
-				spriteRender.color = color2;
+				UnityEngine.Color color = spriteRender.color;
+				color.a = 1;
+				spriteRender.color = color;
 			}
 		}
 	}

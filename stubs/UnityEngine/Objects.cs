@@ -210,7 +210,6 @@ namespace UnityEngine
 		internal bool awoken, started;
 
 		public Coroutine StartCoroutine(IEnumerator routine) { return Engine.StartCoroutine(this, routine); }
-		public Coroutine StartCoroutine_Auto(IEnumerator routine) { return StartCoroutine(routine); }
 		public Coroutine StartCoroutine(string methodName) { return Engine.Call(this, methodName, null) as Coroutine; }
 		public void StopAllCoroutines() { Engine.coroutines.RemoveAll(c => c.owner == this); }
 		public void Invoke(string methodName, float time) { Engine.invokes.Add(new Engine.Invocation(this, methodName, Time.timeD + time, -1)); }

@@ -61,10 +61,9 @@ public class GameCtrl : MonoBehaviour {
 	}
 	
 	public virtual void Start () {
-		int setSleep = 0;
 		Shader.WarmupAllShaders();// Prewarm all shaders
 		player = GameObject.FindGameObjectWithTag("Player");
-		Screen.sleepTimeout = setSleep;
+		Screen.sleepTimeout = 0;
 		
 		lastIncDiffTime = Time.time;
 		

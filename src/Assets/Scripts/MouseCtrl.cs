@@ -209,12 +209,8 @@ public class MouseCtrl : MonoBehaviour {
 		else if (Input.GetButton("Fire1") && isPressing && canInput)
 		{//when mouse button keep pressing
 			lp = Input.mousePosition;
-			Vector3 lpR = new Vector3();
-			
-			lpR = camera.ScreenToWorldPoint(new Vector3(lp.x,lp.y,-Camera.main.transform.position.z));
+			Vector3 lpR = camera.ScreenToWorldPoint(new Vector3(lp.x,lp.y,-Camera.main.transform.position.z));
 			fpR = camera.ScreenToWorldPoint(new Vector3(fp.x,fp.y,-Camera.main.transform.position.z));
-			
-			float distance = Vector3.Distance(fpR, lpR);
 			
 			if(trail)
 				trail.transform.position = lpR;

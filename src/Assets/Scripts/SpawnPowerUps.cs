@@ -19,7 +19,7 @@ using PathologicalGames;
 		yield return new WaitForSeconds(0.1f);
 		float canSpawn = Random.Range(0f, 1f);
 		if (canSpawn <= .25f){
-			randomMod = Random.Range(0f, (float)modules.Length);
+			randomMod = Random.Range(0f, modules.Length);
 			StartCoroutine(SpawnModules());
 		}
 	}
@@ -31,8 +31,7 @@ using PathologicalGames;
 			var distanceToGround = hit.distance;
 			newY = transform.position.y - distanceToGround;
 			
-			Transform myInstance; 
-			myInstance = PoolManager.Pools["Enemies"].Spawn(modules[(int)randomMod].transform, new Vector3(transform.position.x + offsetX, newY + offsetY, transform.position.z), Quaternion.identity);
+			PoolManager.Pools["Enemies"].Spawn(modules[(int)randomMod].transform, new Vector3(transform.position.x + offsetX, newY + offsetY, transform.position.z), Quaternion.identity);
 		} 
 	}
 }

@@ -16,7 +16,7 @@ using PathologicalGames;
 		layerMask = 1 << 11;
 	}
 	public  IEnumerator  OnSpawned (){		
-		randomMod = Random.Range(0f, (float)modules.Length);
+		randomMod = Random.Range(0f, modules.Length);
 		if (modules[(int)randomMod].layer != 11){
 			yield return new WaitForSeconds(0.15f);
 			StartCoroutine(SpawnModules());
@@ -32,8 +32,7 @@ using PathologicalGames;
 			var distanceToGround = hit.distance;
 			newY = transform.position.y - distanceToGround;
 			
-			Transform myInstance; 
-			myInstance = PoolManager.Pools["Enemies"].Spawn(modules[(int)randomMod].transform, new Vector3(transform.position.x + offsetX, newY + offsetY, transform.position.z), Quaternion.identity);
+			PoolManager.Pools["Enemies"].Spawn(modules[(int)randomMod].transform, new Vector3(transform.position.x + offsetX, newY + offsetY, transform.position.z), Quaternion.identity);
 		} 
 	}
 }

@@ -17,7 +17,7 @@ using System.Collections;
 		hasDisappeared = false;		
 	}
 	public void  Start (){
-		GameCtrller = (GameObject.FindGameObjectWithTag ("GameController") as GameObject);
+		GameCtrller = GameObject.FindGameObjectWithTag ("GameController");
 		this.GameCtrl = (GameCtrl)GameCtrller.GetComponent("GameCtrl");
 		anim = (Animator)GetComponent(typeof(Animator));
 	}	

@@ -12,7 +12,7 @@ using System.Collections;
 	
 	
 	public void  Start (){
-		GameCtrller = (GameObject.FindGameObjectWithTag ("GameController") as GameObject);
+		GameCtrller = GameObject.FindGameObjectWithTag ("GameController");
 		this.GameCtrl = (GameCtrl)GameCtrller.GetComponent("GameCtrl");
 		anim = (Animator)transform.root.GetComponentInChildren(typeof(Animator));
 	}

@@ -37,7 +37,7 @@ using UnityEngine;
 	public void Start () {
 		layerMask = 1 << 10 | 1 << 16;
 		
-		tutor = (GameObject.FindGameObjectWithTag ("tutorial") as GameObject);
+		tutor = GameObject.FindGameObjectWithTag ("tutorial");
 		tutorScript = (TutorialDetectCtrl)tutor.GetComponent("TutorialDetectCtrl");
 	}
 	
@@ -134,8 +134,6 @@ using UnityEngine;
 				Vector3 lpWorld = camera.ScreenToWorldPoint (new Vector3(lp.x, lp.y, -Camera.main.transform.position.z));
 						
 				Vector3 fpWorld = camera.ScreenToWorldPoint (new Vector3(fp.x, fp.y, -Camera.main.transform.position.z));
-			
-				float dvWorld = Vector3.Distance(fpWorld, lpWorld);
 			
 				if (trail) trail.transform.position = lpWorld;
 				

@@ -93,7 +93,6 @@ public class fruitsCtrl : MonoBehaviour {
     	if (currentSorting < 10) {
     	float startTime = Time.time;
 	        while (Time.time < startTime + 1) {
-	 			int fruitSpriteSO = (fruitSprite.GetComponent(typeof(SpriteRenderer)) as SpriteRenderer).sortingOrder;
 	            (fruitSprite.GetComponent(typeof(SpriteRenderer)) as SpriteRenderer).sortingOrder = (int) Mathf.Lerp(currentSorting,30, (Time.time - startTime) / 1);
 	            yield return null;
 	        }
@@ -101,7 +100,6 @@ public class fruitsCtrl : MonoBehaviour {
     }
 	
 	void OnCollisionEnter(Collision other){
-		bool isGameOver = true;
 		if (other.gameObject.tag == "fruits" && !isFlying && isEscaping){
 			fruitsCtrl otherFruit = other.gameObject.GetComponent(typeof(fruitsCtrl)) as fruitsCtrl;
 			if (!otherFruit.isEscaping){
@@ -112,7 +110,7 @@ public class fruitsCtrl : MonoBehaviour {
 		
 		else if (other.gameObject.tag == "playerCollider") {
 			if (this.gameObject.tag == "fruits"){
-				if ((player.GetComponent(typeof(BartyCtrl)) as BartyCtrl).isGameOver != isGameOver){
+				if (!(player.GetComponent(typeof(BartyCtrl)) as BartyCtrl).isGameOver){
 					if (!isFlying) StartCoroutine(Fly(Vector3.zero));
 				
 					BartyCtrl bCtrl = player.GetComponent(typeof(BartyCtrl)) as BartyCtrl;
@@ -167,7 +165,7 @@ public class fruitsCtrl : MonoBehaviour {
 				GameCtrl.ptJump(400);
 				GameCtrller.SendMessage("AddPoisonBananaHitPirateCount");
 			}
-			gameObject.transform.position = gameObject.transform.position = new Vector3(gameObject.transform.position.x, gameObject.transform.position.y, -6);
+			gameObject.transform.position = new Vector3(gameObject.transform.position.x, gameObject.transform.position.y, -6);
 
 			AudioSource.PlayClipAtPoint(dropSFX, transform.position);
 			
@@ -286,7 +284,7 @@ public class fruitsCtrl : MonoBehaviour {
 			gameObject.layer = 20;
 		}
 		
-		AudioSource aSource = this.gameObject.AddComponent(typeof(AudioSource)) as AudioSource;;
+		AudioSource aSource = this.gameObject.AddComponent(typeof(AudioSource)) as AudioSource;
 		aSource.clip = flySFX;
 		aSource.Play();
 		
@@ -299,7 +297,6 @@ public class fruitsCtrl : MonoBehaviour {
 		}
 		
 	
-		Transform fruitColTransform = transform;
 		rotateSpeed = Random.Range(1,1000);
 		isFlying = true;
 		

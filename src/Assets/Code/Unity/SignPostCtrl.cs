@@ -6,13 +6,9 @@ public class SignPostCtrl : MonoBehaviour
 	GameCtrl GameCtrl;
 	public virtual void Start()
 	{
-		float localPositionX = this.transform.position.x;
-		float randomaizedX = localPositionX + Random.Range(-30f, 30f);
-		Vector3 localPosition = this.transform.position;
-		float localPosition2 = randomaizedX;
-		localPosition.x = localPosition2;
-		Vector3 localPosition3;
-		this.transform.position = localPosition3 = localPosition;
+		Vector3 position = this.transform.position;
+		position.x += Random.Range(-30f, 30f);
+		this.transform.position = position;
 		GameCtrller = GameObject.FindGameObjectWithTag("GameController");
 	}
 

@@ -287,12 +287,11 @@ public class SpawnManagerCtrl : MonoBehaviour
 
 	public virtual IEnumerator SpawnConnectingForest(Vector3 location)
 	{
-		bool partOne = true;
 		Object.Instantiate(modules[(int)modNum], location, Quaternion.identity);
 		float elapsed = 0;
 		while (elapsed < 5)
 		{
-			while (((BartyCtrl) player.GetComponent(typeof(BartyCtrl))).isGameOver != partOne && elapsed < 5)
+			while (!((BartyCtrl) player.GetComponent(typeof(BartyCtrl))).isGameOver && elapsed < 5)
 			{
 				elapsed += 1 * Time.deltaTime;
 				yield return null;

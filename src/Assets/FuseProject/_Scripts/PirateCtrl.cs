@@ -49,7 +49,7 @@ public class PirateCtrl : UnityEngine.MonoBehaviour
 		((MouseCtrl)UnityEngine.Camera.main.GetComponent(typeof(MouseCtrl))).canInput = false;
 		UnityEngine.GameObject fightFxGrp = CFX_SpawnSystem.GetNextObject(fightFx, true);
 		fightFxGrp.transform.position = piggy.transform.position + new UnityEngine.Vector3(-1.5f, 1, -20);
-		StartCoroutine_Auto(DelayGameOver());
+		StartCoroutine(DelayGameOver());
 		UnityEngine.AudioSource.PlayClipAtPoint(fightSFX, transform.position);
 	}
 

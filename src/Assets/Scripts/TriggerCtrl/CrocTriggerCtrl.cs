@@ -40,9 +40,7 @@ public class CrocTriggerCtrl : MonoBehaviour
 	}
     public virtual void  OnDespawned (){
 		CancelInvoke("SpawnZtext");
-		Component[] components = null;
-		CancelInvoke("SpawnZtext");
-		components = GetComponentsInChildren(typeof(TextMesh));
+		Component[] components = GetComponentsInChildren(typeof(TextMesh));
 		foreach(TextMesh component in components)
 		    Destroy(component.gameObject);
 	}
@@ -88,8 +86,7 @@ public class CrocTriggerCtrl : MonoBehaviour
 			CancelInvoke("SpawnZtext");
 			stopStepCollider.enabled = false;
 			
-			Component[] components = null;
-			components = GetComponentsInChildren(typeof(TextMesh));
+			Component[] components = GetComponentsInChildren(typeof(TextMesh));
 			foreach(TextMesh component in components)
 			    Destroy(component.gameObject);
 			
@@ -100,12 +97,11 @@ public class CrocTriggerCtrl : MonoBehaviour
 		}
 	}
     public virtual IEnumerator  SpawnZzz (){
-		if(tapCount == 2 && tapCount < 2.1)
+		if(tapCount == 2)
 		{
 			if(!stopStepCollider.enabled)
 			{
-				Component[] components = null;
-				components = GetComponentsInChildren(typeof(TextMesh));
+				Component[] components = GetComponentsInChildren(typeof(TextMesh));
 				foreach(TextMesh component in components)
 				    Destroy(component.gameObject);
 				
