@@ -8,8 +8,4 @@ public class RandomShopText : UnityEngine.MonoBehaviour
 	{
 		((UILabel)GetComponent(typeof(UILabel))).text = randomText[UnityEngine.Random.Range(0, randomText.Length)];
 	}
-
-	public virtual void Main()
-	{
-	}
 }

@@ -576,8 +576,4 @@ public class TutorialDetectCtrl : MonoBehaviour
         yield return new WaitForSeconds(1 * Time.timeScale);
         ((MouseCtrl)inputCtrl.GetComponent(typeof(MouseCtrl))).canInput = true;
     }
-
-    public virtual void Main()
-    {
-    }
 }

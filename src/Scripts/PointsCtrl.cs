@@ -7,8 +7,4 @@ public class PointsCtrl : UnityEngine.MonoBehaviour
 		renderer.sortingOrder = 35;
 		iTween.MoveBy(gameObject, iTween.Hash("y", 1.5f, "time", 1, "easeType", "easeOutQuad"));
 	}
-
-	public virtual void Main()
-	{
-	}
 }

@@ -7,8 +7,4 @@ public class PointsShadowCtrl : UnityEngine.MonoBehaviour
 		renderer.sortingOrder = 33;
 		((UnityEngine.TextMesh)GetComponent(typeof(UnityEngine.TextMesh))).text = ((UnityEngine.TextMesh)transform.parent.GetComponent(typeof(UnityEngine.TextMesh))).text;
 	}
-
-	public virtual void Main()
-	{
-	}
 }

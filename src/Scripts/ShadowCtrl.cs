@@ -45,8 +45,4 @@ public class ShadowCtrl : UnityEngine.MonoBehaviour
 			}
 		}
 	}
-
-	public virtual void Main()
-	{
-	}
 }

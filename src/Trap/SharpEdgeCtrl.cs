@@ -7,8 +7,4 @@ public class SharpEdgeCtrl : UnityEngine.MonoBehaviour
 		if (other.gameObject.tag == "Player")
 			other.gameObject.SendMessage("TakeDamage", "SharpEdge");
 	}
-
-	public virtual void Main()
-	{
-	}
 }

@@ -4,8 +4,6 @@ using UnityEngine;
 [Serializable]
 public class TextureSizeCtrl : MonoBehaviour
 {
-	public TextureSizeCtrl() { }
-
 	public virtual void Start()
 	{
 		var view_width = 771.0f;
@@ -21,6 +19,4 @@ public class TextureSizeCtrl : MonoBehaviour
 		r.height = new_height;
 		base.guiTexture.pixelInset = r;
 	}
-
-	public virtual void Main() { }
 }

@@ -4,14 +4,10 @@ using UnityEngine;
 [Serializable]
 public class TrailSortingLayer : MonoBehaviour
 {
-	public TrailSortingLayer() { }
-
 	public virtual void Start()
 	{
 		var tr = (TrailRenderer)GetComponent(typeof(TrailRenderer));
 		tr.sortingLayerName = "foreground";
 		tr.sortingOrder = 32;
 	}
-
-	public virtual void Main() { }
 }

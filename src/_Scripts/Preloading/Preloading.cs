@@ -29,8 +29,4 @@ public class Preloading : UnityEngine.MonoBehaviour
 			}
 		}
 	}
-
-	public virtual void Main()
-	{
-	}
 }

@@ -57,8 +57,4 @@ public class NativeCollideCtrl : UnityEngine.MonoBehaviour
 			}
 		}
 	}
-
-	public virtual void Main()
-	{
-	}
 }

@@ -62,8 +62,4 @@ public class NativeSwipeCtrl : UnityEngine.MonoBehaviour
 			UnityEngine.AudioSource.PlayClipAtPoint(flySFX, transform.position);
 		}
 	}
-
-	public virtual void Main()
-	{
-	}
 }

@@ -45,8 +45,4 @@ public class PirateAxeCollideCtrl : UnityEngine.MonoBehaviour
 			}
 		}
 	}
-
-	public virtual void Main()
-	{
-	}
 }

@@ -44,8 +44,4 @@ public class PirateAxeSwipeCtrl : UnityEngine.MonoBehaviour
 	{
 		anim.SetBool("attack", false);
 	}
-
-	public virtual void Main()
-	{
-	}
 }

@@ -82,8 +82,4 @@ public class PirateCtrl : UnityEngine.MonoBehaviour
 		if (!audio.isPlaying)
 			UnityEngine.AudioSource.PlayClipAtPoint(gameOverSFX[UnityEngine.Random.Range(0, gameOverSFX.Length)], transform.position);
 	}
-
-	public virtual void Main()
-	{
-	}
 }

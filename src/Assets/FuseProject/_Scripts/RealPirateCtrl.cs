@@ -10,8 +10,4 @@ public class RealPirateCtrl : UnityEngine.MonoBehaviour
 	{
 		audio.Play();
 	}
-
-	public virtual void Main()
-	{
-	}
 }

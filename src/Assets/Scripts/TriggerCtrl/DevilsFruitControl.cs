@@ -8,8 +8,6 @@ public class DevilsFruitControl : MonoBehaviour
 	public GameObject magicPoof;
     public AudioClip collectSFX;
     private GameObject barty;
-	
-	public DevilsFruitControl(){}
 			
     public virtual void  Start (){
 		barty = GameObject.FindGameObjectWithTag("Player");

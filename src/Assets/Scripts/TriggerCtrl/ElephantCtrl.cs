@@ -15,8 +15,6 @@ public class ElephantCtrl : MonoBehaviour
     private Animator anim;
     private GameObject GameCtrller;
     private GameCtrl GameCtrl;
-	
-	public ElephantCtrl(){}
 
 	public virtual void  OnDespawned ()
 	{

@@ -3,8 +3,6 @@ using UnityEngine;
 [System.Serializable]
 public class EnvFX_Ctrl : MonoBehaviour
 {
-	public EnvFX_Ctrl(){}
-	
     public virtual void  Start (){
 		foreach(Transform child in transform)
 		{

@@ -15,8 +15,4 @@ public class PowerHeadRamCtrl : UnityEngine.MonoBehaviour
 			PathologicalGames.PoolManager.Pools["Enemies"].Despawn(transform.root);
 		}
 	}
-
-	public virtual void Main()
-	{
-	}
 }

@@ -15,8 +15,4 @@ public class PowerShieldCtrl : UnityEngine.MonoBehaviour
 			PathologicalGames.PoolManager.Pools["Enemies"].Despawn(transform.root);
 		}
 	}
-
-	public virtual void Main()
-	{
-	}
 }

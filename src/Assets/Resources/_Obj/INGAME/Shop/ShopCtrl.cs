@@ -30,8 +30,4 @@ public class ShopCtrl : UnityEngine.MonoBehaviour
 		currentGold = UnityEngine.PlayerPrefs.GetInt("CurrentGold");
 		((UILabel)currentGoldLabel.GetComponent(typeof(UILabel))).text = currentGold + " gold";
 	}
-
-	public virtual void Main()
-	{
-	}
 }
