@@ -19,7 +19,7 @@ using PathologicalGames;
 		yield return new WaitForSeconds(0.1f);
 		float canSpawn = Random.Range(0f, 1f);
 		if (canSpawn <= .25f){
-			randomMod = Random.Range(0f, modules.Length);
+			randomMod = Random.Range(0, modules.Length);
 			StartCoroutine(SpawnModules());
 		}
 	}

@@ -16,7 +16,7 @@ using PathologicalGames;
 		layerMask = 1 << 11;
 	}
 	public  IEnumerator  OnSpawned (){		
-		randomMod = Random.Range(0f, modules.Length);
+		randomMod = Random.Range(0, modules.Length);
 		if (modules[(int)randomMod].layer != 11){
 			yield return new WaitForSeconds(0.15f);
 			StartCoroutine(SpawnModules());

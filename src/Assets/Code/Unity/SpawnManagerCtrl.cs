@@ -39,7 +39,7 @@ public class SpawnManagerCtrl : MonoBehaviour
 		}
 		else if (easyModeCount > 8 || randomChance < 0.8f)
 		{
-			modNum = Random.Range(19f, 23f);
+			modNum = Random.Range(19, 23);
 			SpawnTut(new Vector3(10, 0, 0));
 		}
 		else
@@ -107,7 +107,7 @@ public class SpawnManagerCtrl : MonoBehaviour
 				}
 				else if (riverCount > 3)
 				{
-					modNum = Random.Range(0f, randomRiver.Length);
+					modNum = Random.Range(0, randomRiver.Length);
 					SpawnRandomRiver(new Vector3(55, 0, 0));
 				}
 
@@ -173,7 +173,7 @@ public class SpawnManagerCtrl : MonoBehaviour
 			else if (detectedMod == "RandomEnemy")
 			{if (randomEnemyCount < 3)
 				{
-					modNum = Random.Range(0f, randomEnemy.Length);
+					modNum = Random.Range(0, randomEnemy.Length);
 					SpawnRandomEnemy(Vector3.zero);
 					randomEnemyCount++;
 				}
@@ -189,7 +189,7 @@ public class SpawnManagerCtrl : MonoBehaviour
 				modNum = 5;
 				StartCoroutine(SpawnConnectingForest(new Vector3(-20, 0, 0)));
 				yield return null;
-				modNum = Random.Range(0f, randomEnemy.Length);
+				modNum = Random.Range(0, randomEnemy.Length);
 				SpawnRandomEnemy(Vector3.zero);
 				randomEnemyCount++;
 			}
@@ -200,12 +200,12 @@ public class SpawnManagerCtrl : MonoBehaviour
 			System.String detectedMod = ((DestroyCreateCtrl) other.gameObject.GetComponent(typeof(DestroyCreateCtrl))).moduleName;
 			if (detectedMod == "MonkeyNormal" || detectedMod == "TutMonkey")
 			{
-				modNum = Random.Range(23f, 26f);
+				modNum = Random.Range(23, 26);
 				SpawnTut(Vector3.zero);
 			}
 			else if (detectedMod == "AxeShield")
 			{
-				modNum = Random.Range(26f, 29f);
+				modNum = Random.Range(26, 29);
 				SpawnTut(Vector3.zero);
 			}
 			else if (detectedMod == "MushroomAS")
@@ -222,7 +222,7 @@ public class SpawnManagerCtrl : MonoBehaviour
 					float randCliffOrRiver = Random.Range(0f, 1f);
 					if (randCliffOrRiver > 0.5f)
 					{
-						modNum = Random.Range(0f, randomRiver.Length);
+						modNum = Random.Range(0, randomRiver.Length);
 						SpawnRandomRiver(new Vector3(55, 0, 0));
 						SpawnIsland(new Vector3(20, 2.2f, 0));
 					}
@@ -231,7 +231,7 @@ public class SpawnManagerCtrl : MonoBehaviour
 				}
 				else
 				{
-					modNum = Random.Range(0f, randomRiver.Length);
+					modNum = Random.Range(0, randomRiver.Length);
 					SpawnRandomRiver(new Vector3(55, 0, 0));
 					SpawnIsland(new Vector3(20, 2.2f, 0));
 				}
@@ -244,7 +244,7 @@ public class SpawnManagerCtrl : MonoBehaviour
 				modNum = 5;
 				StartCoroutine(SpawnConnectingForest(new Vector3(-20, 0, 0)));
 				yield return null;
-				modNum = Random.Range(0f, randomEnemy.Length);
+				modNum = Random.Range(0, randomEnemy.Length);
 				SpawnRandomEnemy(Vector3.zero);
 			}
 			else if (detectedMod == "CliffFront")
@@ -262,14 +262,14 @@ public class SpawnManagerCtrl : MonoBehaviour
 				modNum = 29;
 				StartCoroutine(SpawnConnectingForest(new Vector3(-10, 0, 0)));
 				yield return null;
-				modNum = Random.Range(0f, randomEnemy.Length);
+				modNum = Random.Range(0, randomEnemy.Length);
 				SpawnRandomEnemy(new Vector3(10, 0, 0));
 			}
 			else if (detectedMod == "RandomEnemy")
 			{
 				if (randomEnemyCount < 3)
 				{
-					modNum = Random.Range(0f, randomEnemy.Length);
+					modNum = Random.Range(0, randomEnemy.Length);
 					SpawnRandomEnemy(Vector3.zero);
 					randomEnemyCount++;
 				}
