@@ -76,7 +76,7 @@ public class BartyCtrl : MonoBehaviour
 		bool isHeadRamOn = ((BartyPowerUpCtrl)GetComponent(typeof(BartyPowerUpCtrl))).isHeadRamOn;
 		bool isShieldOn = ((BartyPowerUpCtrl)GetComponent(typeof(BartyPowerUpCtrl))).isShieldOn;
 		
-		if(!isHeadRamOn || !isShieldOn) stamina -= lifeDrain * GameCtrl.pauseSpeed * Time.deltaTime;
+		if(!isHeadRamOn && !isShieldOn) stamina -= lifeDrain * GameCtrl.pauseSpeed * Time.deltaTime;
 		
 		float currentStamina = stamina * 0.01f;
 		staminaBarValue.value = currentStamina;

@@ -61,12 +61,13 @@ public class BartyPowerUpCtrl : MonoBehaviour
 		
 		if(GameCtrl.diffFactor < 2.2f) GameCtrl.diffFactor = 2.2f;
 		else GameCtrl.diffFactor = GameCtrl.diffFactor * 1.3f;
+		float ramDiffFactor = GameCtrl.diffFactor;
 		
 		((Animator)this.GetComponent(typeof(Animator))).SetBool("Charge", true);
 		((Animator)pirate.GetComponent(typeof(Animator))).SetBool("PigCharging", true);
 		yield return new WaitForSeconds(headRamDur);
 		//Back to normal
-		GameCtrl.diffFactor = currentDiffFactor;
+		GameCtrl.diffFactor = currentDiffFactor + GameCtrl.diffFactor - ramDiffFactor;
 		yield return new WaitForSeconds(1);
 		
 		headRamImg.SetActive(false);

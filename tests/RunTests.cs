@@ -129,9 +129,19 @@ public class RunTests
 		float shown = Time.time;
 		Assert.True(icon.activeSelf && p.Barty.GetComponent<BartyPowerUpCtrl>().isShieldOn);
 		Assert.False(power.activeSelf);
+		float stamina = p.Barty.stamina;
+		p.Wait(1);
+		Assert.Equal(stamina, p.Barty.stamina);
 		Assert.True(p.Until(() => !icon.activeSelf, 9));
 		Assert.InRange(Time.time - shown, 7.9f, 8.1f);
 		Assert.False(p.Barty.GetComponent<BartyPowerUpCtrl>().isShieldOn);
+
+		p = NewRun(14, prefs: ("ramDurLvl", 5));   // the difficulty rises once while the head ram lasts
+		Assert.True(p.Until(() => Driver.Named("HeadRam").Any(s => OnScreen(s)), 8));
+		float diff = p.Game.diffFactor;
+		p.TapObject("HeadRam");
+		Assert.True(p.Until(() => !p.Barty.GetComponent<BartyPowerUpCtrl>().isHeadRamOn, 13));
+		Assert.Equal(diff + 0.03f, p.Game.diffFactor, 3);
 		Assert.Equal(0, Engine.Errors);
 	}
 
