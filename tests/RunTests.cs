@@ -153,7 +153,10 @@ public class RunTests
 		Assert.True(p.Until(() => (monkey = Driver.Named("Monkey").FirstOrDefault(m => m.layer != 0 && OnScreen(m, 5))) != null, 10));
 		p.TapObject("Monkey", true);
 		Assert.True(p.Until(() => Driver.Named("Coin").Any(c => OnScreen(c, 5)), 10));
-		p.TapObject("Coin", true);
+		Vector3 coin = p.ScreenPoint("Coin", out _).Value;   // a second finger, while the first is held on the sky
+		Input.touches = new[] { new Touch { phase = TouchPhase.Stationary, position = new Vector2(640, 680) }, new Touch { fingerId = 1, phase = TouchPhase.Began, position = new Vector2(coin.x, coin.y) } };
+		Engine.Frame();
+		Input.touches = new Touch[0];
 		Assert.Equal(1, p.Game.goldCount);
 		Assert.True(p.Until(() => Driver.Named("PirateAxe").Any(a => OnScreen(a, 6)), 5));
 		float points = p.Game.points;

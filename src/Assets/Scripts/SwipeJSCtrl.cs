@@ -50,7 +50,7 @@ using UnityEngine;
 				lp = t.position;
 				startTime = Time.time;
 				
-				var ray = Camera.main.ScreenPointToRay(Input.GetTouch(0).position);
+				var ray = Camera.main.ScreenPointToRay(t.position);
 				
 				Vector3 m_WorldPos = camera.ScreenToWorldPoint (new Vector3(fp.x, fp.y, -Camera.main.transform.position.z));
 				prevPosition = m_WorldPos;
