@@ -160,6 +160,10 @@ public class CreatureTests
 		var pirate = Until(p, () => p.Game.bananaHitPirateCount == 1);
 		Assert.Equal(150, pirate.bonus, 0.01);
 		Assert.Equal(1, p.Game.combo);
+		GameObject thrown = Driver.All().Single(g => g.GetComponent<fruitsCtrl>() && g.transform.position.z == -6);
+		p.Wait(0.1f);
+		Assert.True(thrown, "the fruit on the pirate went before its 0.2 s");
+		Assert.True(p.Until(() => !thrown, 0.2f));
 		Swipe(p, Reach(p, "Monkey", 8, m1.position.x + 1), -0.3f, 1.5f, 0, 200);
 		Swipe(p, Reach(p, "Axe", 11, axe.position.x + 1), 0, 1.1f, -200, 0);
 		var eaten = Until(p, () => p.Game.combo == 2);

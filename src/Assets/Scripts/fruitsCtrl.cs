@@ -99,7 +99,7 @@ public class fruitsCtrl : MonoBehaviour {
         }
     }
 	
-	void OnCollisionEnter(Collision other){
+	IEnumerator OnCollisionEnter(Collision other){
 		if (other.gameObject.tag == "fruits" && !isFlying && isEscaping){
 			fruitsCtrl otherFruit = other.gameObject.GetComponent(typeof(fruitsCtrl)) as fruitsCtrl;
 			if (!otherFruit.isEscaping){
@@ -178,7 +178,7 @@ public class fruitsCtrl : MonoBehaviour {
 				angryMonkey.SendMessage("PlayAngrySFX");
 			}
 			
-			new WaitForSeconds(0.2f);
+			yield return new WaitForSeconds(0.2f);
 			
 			Reset();
 		}
