@@ -175,6 +175,8 @@ public class CreatureTests
 		Assert.Equal("GREAT!\n +160PTS", p.Game.comboLabel.GetComponent<UILabel>().text);
 		Assert.True(p.Game.wastedBananaCount > 0);
 		Assert.Equal(0, floor.stamina, 0.1);
+		SwordCtrl sword = p.Get("Pirate_FaceFx").GetComponent<SwordCtrl>();
+		Assert.True(sword.sabre.activeSelf && sword.audio.clip == sword.drawSwordSFX);
 		Assert.Equal(0, Engine.Errors);
 	}
 

@@ -19,7 +19,7 @@ public class SwordCtrl : MonoBehaviour {
 	
 	public void ShowSword (){
 		sabre.SetActive(true);
-		audio.clip = swingSwordSFX;
+		audio.clip = drawSwordSFX;
 		audio.Play();
 	}
 	
@@ -29,7 +29,7 @@ public class SwordCtrl : MonoBehaviour {
 	
 	public void SwingSword (){
 		sabre.SetActive(true);
-		audio.clip = drawSwordSFX;
+		audio.clip = swingSwordSFX;
 		audio.Play();
 	}
 }
