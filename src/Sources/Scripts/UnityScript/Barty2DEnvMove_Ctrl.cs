@@ -52,7 +52,7 @@ public class Barty2DEnvMove_Ctrl : MonoBehaviour {
 	}
 	
 	public IEnumerator AddFrameCount () {
-		yield return typeof(WaitForEndOfFrame);
+		yield return new WaitForEndOfFrame();
 		frameSinceLastMove += 1;
 	}
 }
